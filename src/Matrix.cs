@@ -972,6 +972,62 @@ public class Matrix
         Q.assign(Q1);
     }
 
+    /// <summary>Computes the singular value decomposition A = U S transpose(V) of this matrix, which is left unchanged.
+    /// U, S and V must already have sizes nrows by nrows, nrows by ncols and ncols by ncols. The matrix is reduced
+    /// to bidiagonal form and Golub-Kahan steps are repeated until every superdiagonal entry is within zero_tolerance,
+    /// or max_no_SVD_loops steps have run. The diagonal entries of S, the singular values, are non-negative.</summary>
+    public void SVD(Matrix U, Matrix S, Matrix V)
+    {
+        // The step would index past the last row of a wide matrix, so the transpose is decomposed instead.
+        if (this.nrows < this.ncols)
+        {
+            Matrix S_transpose = new Matrix(ncols, nrows);
+            this.transpose().SVD(V, S_transpose, U);
+            S.assign(S_transpose.transpose());
+            return;
+        }
+
+        Matrix B = new Matrix(this);
+        Matrix U1 = new Matrix(nrows, nrows);
+        Matrix V1 = new Matrix(ncols, ncols);
+        B.Bidiagonalisation(U1, V1);
+
+        Matrix U_step = new Matrix(nrows, nrows);
+        Matrix V_step = new Matrix(ncols, ncols);
+        for (int loop = 0; loop < max_no_SVD_iterations; loop++)
+        {
+            bool converged = true;
+            for (int i = 0; i < ncols - 1; i++)
+            {
+                if (Math.Abs(B[i, i + 1]) > m_zero_tolerance)
+                {
+                    converged = false;
+                }
+            }
+            if (converged)
+            {
+                break;
+            }
+            B.Golub_Kahan_SVD_step(U_step, V_step);
+            U1 = U1 * U_step;
+            V1 = V1 * V_step;
+        }
+
+        // A negative singular value is made positive by negating its row of S and the matching column of U.
+        for (int i = 0; i < ncols; i++)
+        {
+            if (B[i, i] < 0)
+            {
+                B.SetRowVector(i, -1 * B.GetRowVector(i));
+                U1.SetColumnVector(i, -1 * U1.GetColumnVector(i));
+            }
+        }
+
+        U.assign(U1);
+        S.assign(B);
+        V.assign(V1);
+    }
+
     // Pre and Post multipy a matrix by Givens matrices.
     public void Givens_pre_multiplication(int i, int k, double c, double s)
     {
