@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+
+// Reads a matrix from standard input, one row a line with numbers separated by spaces,
+// and prints the U, S and V of its singular value decomposition A = U S transpose(V).
+class Program
+{
+    static int Main()
+    {
+        List<double[]> rows = new List<double[]>();
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            if (line.Trim().Length > 0)
+            {
+                rows.Add(line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)
+                    .Select(item => double.Parse(item, CultureInfo.InvariantCulture)).ToArray());
+            }
+        }
+        try
+        {
+            if (rows.Count == 0)
+            {
+                throw new InvalidOperationException("No matrix was given on standard input");
+            }
+            Matrix A = new Matrix(rows.Count, rows[0].Length);
+            for (int i = 0; i < rows.Count; i++)
+            {
+                Vector row = new Vector(rows[i].Length);
+                for (int j = 0; j < rows[i].Length; j++)
+                {
+                    row[j] = rows[i][j];
+                }
+                A.SetRowVector(i, row);
+            }
+            Matrix U = new Matrix(A.nrows, A.nrows);
+            Matrix S = new Matrix(A.nrows, A.ncols);
+            Matrix V = new Matrix(A.ncols, A.ncols);
+            A.SVD(U, S, V);
+            Print("U", U);
+            Print("S", S);
+            Print("V", V);
+            return 0;
+        }
+        catch (InvalidOperationException e)
+        {
+            Console.Error.WriteLine(e.Message);
+            return 1;
+        }
+    }
+
+    static void Print(string name, Matrix mat)
+    {
+        Console.WriteLine(name);
+        for (int i = 0; i < mat.nrows; i++)
+        {
+            string[] entries = new string[mat.ncols];
+            for (int j = 0; j < mat.ncols; j++)
+            {
+                entries[j] = mat[i, j].ToString("F4", CultureInfo.InvariantCulture);
+            }
+            Console.WriteLine(string.Join(" ", entries));
+        }
+    }
+}
