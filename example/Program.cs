@@ -9,18 +9,18 @@ class Program
 {
     static int Main()
     {
-        List<double[]> rows = new List<double[]>();
-        string line;
-        while ((line = Console.ReadLine()) != null)
-        {
-            if (line.Trim().Length > 0)
-            {
-                rows.Add(line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)
-                    .Select(item => double.Parse(item, CultureInfo.InvariantCulture)).ToArray());
-            }
-        }
         try
         {
+            List<double[]> rows = new List<double[]>();
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                if (line.Trim().Length > 0)
+                {
+                    rows.Add(line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)
+                        .Select(item => double.Parse(item, CultureInfo.InvariantCulture)).ToArray());
+                }
+            }
             if (rows.Count == 0)
             {
                 throw new InvalidOperationException("No matrix was given on standard input");
@@ -44,7 +44,7 @@ class Program
             Print("V", V);
             return 0;
         }
-        catch (InvalidOperationException e)
+        catch (Exception e) when (e is InvalidOperationException || e is FormatException)
         {
             Console.Error.WriteLine(e.Message);
             return 1;
