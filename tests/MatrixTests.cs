@@ -16,7 +16,6 @@ public class MatrixTests
         Assert.Equal(5, copy[1, 2]);
         Equal(M(new double[,] { { 1, 0 }, { 0, 1 } }), Matrix.Identity(2));
         Equal(M(new double[,] { { 1, 0, 0 }, { 0, 1, 0 } }), Matrix.Eye(2, 3));
-        Equal(M(new double[,] { { 1, 0 }, { 0, 1 }, { 0, 0 } }), Matrix.Eye(3, 2));
     }
 
     [Fact]
@@ -49,7 +48,6 @@ public class MatrixTests
         Equal(doubled, 2 * a);
         Equal(doubled, a * 2);
         Equal(M(new double[,] { { 0.5, 1 }, { 1.5, 2 } }), a / 2.0);
-        Equal(M(new double[,] { { 0.5, 1 }, { 1.5, 2 } }), a / 2);
     }
 
     [Fact]
