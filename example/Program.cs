@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 
 // Reads a matrix from standard input, one row a line with numbers separated by spaces,
 // and prints the U, S and V of its singular value decomposition A = U S transpose(V).
@@ -11,29 +10,29 @@ class Program
     {
         try
         {
-            List<double[]> rows = new List<double[]>();
+            List<Vector> rows = new List<Vector>();
             string line;
             while ((line = Console.ReadLine()) != null)
             {
-                if (line.Trim().Length > 0)
+                string[] items = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                if (items.Length > 0)
                 {
-                    rows.Add(line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)
-                        .Select(item => double.Parse(item, CultureInfo.InvariantCulture)).ToArray());
+                    Vector row = new Vector(items.Length);
+                    for (int j = 0; j < items.Length; j++)
+                    {
+                        row[j] = double.Parse(items[j], CultureInfo.InvariantCulture);
+                    }
+                    rows.Add(row);
                 }
             }
             if (rows.Count == 0)
             {
                 throw new InvalidOperationException("No matrix was given on standard input");
             }
-            Matrix A = new Matrix(rows.Count, rows[0].Length);
+            Matrix A = new Matrix(rows.Count, rows[0].dim);
             for (int i = 0; i < rows.Count; i++)
             {
-                Vector row = new Vector(rows[i].Length);
-                for (int j = 0; j < rows[i].Length; j++)
-                {
-                    row[j] = rows[i][j];
-                }
-                A.SetRowVector(i, row);
+                A.SetRowVector(i, rows[i]);
             }
             Matrix U = new Matrix(A.nrows, A.nrows);
             Matrix S = new Matrix(A.nrows, A.ncols);
