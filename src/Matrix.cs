@@ -524,7 +524,7 @@ public class Matrix
         int ninner; // counts number of iterations of the inner reduction loop over the rows.
 
         // Loop counts depend on shape. For example, 4x3 gives nouter = 3 and ninner = 1, 3x3 gives
-        // 2 and 1, and 2x4 gives 1 and 2.
+        // 2 and 1, and 2x4 gives 2 and 2.
         if (nrows >= ncols)
         {
             ninner = ncols - 2;
@@ -541,7 +541,7 @@ public class Matrix
         }
         else
         {
-           nouter = nrows - 1;
+           nouter = nrows;
             ninner = ncols - 2;
         }
 
