@@ -484,13 +484,11 @@ public class Matrix
         {
             throw new System.InvalidOperationException("Invalid attempt to perform a Householder pre-multiplication");
         }
-        Matrix products;
-        products = new Matrix(this.nrows, this.ncols);
         // Computes A + factor * v * (A^T v)^T, which equals (I - 2vv^T/v.v)A without forming the n
         // by n reflector.
         double factor = -2.0 / v.dot(v);
         Vector temp = factor * this.transpose() * v;
-        products = v.matrix() * temp.matrix().transpose();
+        Matrix products = v.matrix() * temp.matrix().transpose();
         // The right-hand side is fully evaluated into a new matrix before it is written back, so
         // the update does not read partly modified entries.
         this.SetSubMatrix(0, this.nrows - 1, 0, this.ncols - 1, products + this);
@@ -505,16 +503,12 @@ public class Matrix
         {
             throw new System.InvalidOperationException("Invalid attempt to perform a Householder post-multiplication");
         }
-        Matrix products;
-        products = new Matrix(this.nrows, this.ncols);
         // Computes A + factor * (A v) v^T, which equals A(I - 2vv^T/v.v) without forming the
         // reflector.
         double factor = -2.0 / v.dot(v);
         Vector temp = factor * this * v;
-        products = temp.matrix() * v.matrix().transpose();
-        Matrix sum = new Matrix(this.nrows, this.ncols);
-        sum = products + this;
-        this.SetSubMatrix(0, this.nrows - 1, 0, this.ncols - 1, sum);
+        Matrix products = temp.matrix() * v.matrix().transpose();
+        this.SetSubMatrix(0, this.nrows - 1, 0, this.ncols - 1, products + this);
     }
 
     /// <summary>Reduces an m by n matrix to the bidiagonal form A = UBT using Housholder transformations</summary>
@@ -557,8 +551,7 @@ public class Matrix
         for (int outer = 0; outer < nouter; outer++)
         {
             Vector v = this.GetColumnVector(outer).SubVector(outer, nrows - 1).Housholder_vector();
-            Matrix tempu = new Matrix(nrows - outer, nrows - outer);
-            tempu = Identity(nrows - outer) - (2.0 * v.matrix() * v.matrix().transpose() / v.dot(v));
+            Matrix tempu = Identity(nrows - outer) - (2.0 * v.matrix() * v.matrix().transpose() / v.dot(v));
 
 // Make a matrix which is of dimension nrows * nrows, because it has to be multiplied by the matrix U which is of dimension nrows * nrows
             Matrix Amat = new Matrix(nrows, nrows);
@@ -585,8 +578,7 @@ public class Matrix
             if (outer < ninner)
             {
                     Vector w = this.GetRowVector(outer).SubVector(outer + 1, ncols - 1).Housholder_vector();
-                    Matrix tempv = new Matrix(ncols - outer - 1, ncols - outer - 1);
-                    tempv = Identity(ncols - outer - 1) - 2.0 * w.matrix() * w.matrix().transpose() / w.dot(w);
+                    Matrix tempv = Identity(ncols - outer - 1) - 2.0 * w.matrix() * w.matrix().transpose() / w.dot(w);
 
 // Make a matrix which is of dimension ncols * ncols, because it has to be multiplied by the matrix V which is of dimension ncols * ncols
                 Matrix Bmat = new Matrix(ncols, ncols);
@@ -650,9 +642,8 @@ public class Matrix
             // Each Householder vector is stored in the column 'outer' of V_column_vectors,
             // starting at row 'outer'. U is rebuilt from these stored vectors later.
             Vector column = Temp.GetColumnVector(outer).SubVector(outer, nrows - 1).Housholder_vector();
-            Matrix T1 = new Matrix(nrows - outer, ncols - 1);
             V_column_vectors.SetSubMatrix(outer, nrows - 1, outer, outer, column.matrix());
-            T1 = Temp.SubMatrix(outer, nrows - 1, outer, ncols - 1);
+            Matrix T1 = Temp.SubMatrix(outer, nrows - 1, outer, ncols - 1);
             T1.Row_householder(column);
             Temp.SetSubMatrix(outer, nrows - 1, outer, ncols - 1, T1);
 
@@ -661,8 +652,7 @@ public class Matrix
                 Vector row = Temp.GetRowVector(outer).SubVector(outer + 1, ncols - 1).Housholder_vector();
                 V_row_vectors.SetSubMatrix(outer, outer, outer + 1, ncols - 1, row.matrix().transpose());
 
-                Matrix T2 = new Matrix(nrows - outer, ncols - outer - 1);
-                T2 = Temp.SubMatrix(outer, nrows - 1, outer + 1, ncols - 1);
+                Matrix T2 = Temp.SubMatrix(outer, nrows - 1, outer + 1, ncols - 1);
                 T2.Column_householder(row);
                 Temp.SetSubMatrix(outer, nrows - 1, outer + 1, ncols - 1, T2);
             }
@@ -674,8 +664,7 @@ public class Matrix
 
             Vector row2 = Temp.GetRowVector(nrows - 1).SubVector(nrows, ncols - 1).Housholder_vector();
             V_row_vectors.SetSubMatrix(nrows - 1, nrows - 1, nrows, ncols - 1, row2.matrix().transpose());
-            Matrix T3 = new Matrix(1, ncols - nrows);
-            T3 = Temp.SubMatrix(nrows - 1, nrows - 1, nrows, ncols - 1);
+            Matrix T3 = Temp.SubMatrix(nrows - 1, nrows - 1, nrows, ncols - 1);
             T3.Column_householder(row2);
             Temp.SetSubMatrix(nrows - 1, nrows - 1, nrows, ncols - 1, T3);
         }
@@ -687,8 +676,7 @@ public class Matrix
         for (int outer = nouter - 1; outer >= 0; outer--)
         {
             Matrix tempU = U1.SubMatrix(outer, nrows - 1, outer, ncols - 1);
-            Vector W = new Vector(nrows - outer);
-            W = V_column_vectors.GetColumnVector(outer).SubVector(outer, nrows - 1);
+            Vector W = V_column_vectors.GetColumnVector(outer).SubVector(outer, nrows - 1);
             tempU.Row_householder(W);
             U1.SetSubMatrix(outer, nrows - 1, outer, ncols - 1, tempU);
         }
@@ -705,8 +693,7 @@ public class Matrix
             if ((outer == (nrows - 1)) && (nrows < ncols))
             {
                 Matrix tempV = V1.SubMatrix(nrows - 1, ncols - 1, nrows, ncols - 1);
-                Vector Q = new Vector(ncols - nrows);
-                Q = V_row_vectors.GetRowVector(nrows - 1).SubVector(nrows, ncols - 1);
+                Vector Q = V_row_vectors.GetRowVector(nrows - 1).SubVector(nrows, ncols - 1);
                 tempV.Column_householder(Q);
                 V1.SetSubMatrix(nrows - 1, ncols - 1, nrows, ncols - 1, tempV);
 
@@ -714,8 +701,7 @@ public class Matrix
             else
             {
                 Matrix tempV = V1.SubMatrix(outer + 1, ncols - 1, outer + 1, ncols - 1);
-                Vector Q = new Vector(ncols - outer - 1);
-                Q = V_row_vectors.GetRowVector(outer).SubVector(outer+1,ncols-1);
+                Vector Q = V_row_vectors.GetRowVector(outer).SubVector(outer+1,ncols-1);
                 tempV.Column_householder(Q);
                 V1.SetSubMatrix(outer+1, ncols - 1, outer+1, ncols - 1, tempV);
             }
@@ -766,11 +752,10 @@ public class Matrix
             // Only the part of the column at or below the diagonal is reflected, so the entries
             // above it stay unchanged.
             Vector column = this.GetColumnVector(outer).SubVector(outer, nrows - 1).Housholder_vector();
-            Matrix T1 = new Matrix(nrows - outer, ncols - 1);
             V_column_vectors.SetSubMatrix(outer, nrows - 1, outer, outer, column.matrix());
             // The block starts at column 'outer', because the columns to its left are already zero
             // below the diagonal.
-            T1 = this.SubMatrix(outer, nrows - 1, outer, ncols - 1);
+            Matrix T1 = this.SubMatrix(outer, nrows - 1, outer, ncols - 1);
             T1.Row_householder(column);
             this.SetSubMatrix(outer, nrows - 1, outer, ncols - 1, T1);
 
@@ -781,8 +766,7 @@ public class Matrix
                 Vector row = this.GetRowVector(outer).SubVector(outer + 1, ncols - 1).Housholder_vector();
                 V_row_vectors.SetSubMatrix(outer, outer, outer + 1, ncols - 1, row.matrix().transpose());
 
-                Matrix T2 = new Matrix(nrows - outer, ncols - outer - 1);
-                T2 = this.SubMatrix(outer, nrows - 1, outer + 1, ncols - 1);
+                Matrix T2 = this.SubMatrix(outer, nrows - 1, outer + 1, ncols - 1);
                 T2.Column_householder(row);
                 this.SetSubMatrix(outer, nrows - 1, outer + 1, ncols - 1, T2);
             }
@@ -794,8 +778,7 @@ public class Matrix
 
             Vector row2 = this.GetRowVector(nrows - 1).SubVector(nrows, ncols - 1).Housholder_vector();
             V_row_vectors.SetSubMatrix(nrows - 1, nrows - 1, nrows, ncols - 1, row2.matrix().transpose());
-            Matrix T3 = new Matrix(1, ncols - nrows);
-            T3 = this.SubMatrix(nrows - 1, nrows - 1, nrows, ncols - 1);
+            Matrix T3 = this.SubMatrix(nrows - 1, nrows - 1, nrows, ncols - 1);
             T3.Column_householder(row2);
             this.SetSubMatrix(nrows - 1, nrows - 1, nrows, ncols - 1, T3);
         }
@@ -814,8 +797,7 @@ public class Matrix
         for (int outer = nouter - 1; outer >= 0; outer--)
         {
             Matrix upper_matrix_block = U1.SubMatrix(outer, nrows - 1, outer, nrows - 1);
-            Vector W = new Vector(nrows - outer);
-            W = V_column_vectors.GetColumnVector(outer).SubVector(outer, nrows - 1);
+            Vector W = V_column_vectors.GetColumnVector(outer).SubVector(outer, nrows - 1);
             upper_matrix_block.Row_householder(W);
             U1.SetSubMatrix(outer, nrows - 1, outer, nrows - 1, upper_matrix_block);
         }
@@ -831,16 +813,14 @@ public class Matrix
             if ((outer == (nrows - 1)) && (nrows < ncols))
             {
                 Matrix upper_matrix_block = V1.SubMatrix(nrows - 1, ncols - 1, nrows, ncols - 1);
-                Vector Q = new Vector(ncols - nrows);
-                Q = V_row_vectors.GetRowVector(nrows - 1).SubVector(nrows, ncols - 1);
+                Vector Q = V_row_vectors.GetRowVector(nrows - 1).SubVector(nrows, ncols - 1);
                 upper_matrix_block.Column_householder(Q);
                 V1.SetSubMatrix(nrows - 1, ncols - 1, nrows, ncols - 1, upper_matrix_block);
             }
             else
             {
                 Matrix upper_matrix_block = V1.SubMatrix(outer + 1, ncols - 1, outer + 1, ncols - 1);
-                Vector Q = new Vector(ncols - outer - 1);
-                Q = V_row_vectors.GetRowVector(outer).SubVector(outer + 1, ncols - 1);
+                Vector Q = V_row_vectors.GetRowVector(outer).SubVector(outer + 1, ncols - 1);
                 upper_matrix_block.Column_householder(Q);
                 V1.SetSubMatrix(outer + 1, ncols - 1, outer + 1, ncols - 1, upper_matrix_block);
             }
@@ -954,8 +934,7 @@ public class Matrix
         {
             Vector column = R.GetColumnVector(outer).SubVector(outer, nrows - 1).Housholder_vector();
             column_vectors.SetSubMatrix(outer, nrows - 1, outer, outer, column.matrix());
-            Matrix T1 = new Matrix(nrows - outer, ncols - 1);
-            T1 = R.SubMatrix(outer, nrows - 1, outer, ncols - 1);
+            Matrix T1 = R.SubMatrix(outer, nrows - 1, outer, ncols - 1);
             T1.Row_householder(column);
             R.SetSubMatrix(outer, nrows - 1, outer, ncols - 1, T1);
         }
@@ -964,8 +943,7 @@ public class Matrix
         for (int outer = ncols_to_reduce - 1; outer >= 0; outer--)
         {
             Matrix tempQ = Q1.SubMatrix(outer, nrows - 1, outer, nrows - 1);
-            Vector W = new Vector(nrows - outer);
-            W = column_vectors.GetColumnVector(outer).SubVector(outer, nrows - 1);
+            Vector W = column_vectors.GetColumnVector(outer).SubVector(outer, nrows - 1);
             tempQ.Row_householder(W);
             Q1.SetSubMatrix(outer, nrows - 1, outer, nrows - 1, tempQ);
         }
