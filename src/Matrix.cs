@@ -602,7 +602,7 @@ public class Matrix
     /// reduction methods Column_householder and Row_householder and the methods Identity, Eye, GetRowVector, GetColumnVector, SubMatrix.
     /// It uses the alternative way to reduce a general matrix A by constructing the Housholder matrices for U and V and then multiplying them
     /// together so that A B = U.transpose() * A * V  .The methods used are Row_householder, Column_householder, SetSubMatrix, GetRowVector and GetColumnVector.
-    /// If there is a vector argument, the methods used are Vector.housholder_vector, Matrix.SubMatrix, Vector.SubVector, Matrix.transpose and Vector.dot. </summary>
+    /// If there is a vector argument, the methods used are Vector.Housholder_vector, Matrix.SubMatrix, Vector.SubVector, Matrix.transpose and Vector.dot. </summary>
 
     private void Bidiagonalisation3(Matrix U, Matrix B, Matrix V)
     {
@@ -633,16 +633,16 @@ public class Matrix
         // the end.
         Matrix Temp = new Matrix(this);
 
-        Matrix V_column_vectors = new Matrix(nrows, ncols);
+        Matrix U_column_vectors = new Matrix(nrows, ncols);
 
         Matrix V_row_vectors = new Matrix(nrows, ncols);
 
         for (int outer = 0; outer < nouter; outer++)
         {
-            // Each Householder vector is stored in the column 'outer' of V_column_vectors,
+            // Each Householder vector is stored in the column 'outer' of U_column_vectors,
             // starting at row 'outer'. U is rebuilt from these stored vectors later.
             Vector column = Temp.GetColumnVector(outer).SubVector(outer, nrows - 1).Housholder_vector();
-            V_column_vectors.SetSubMatrix(outer, nrows - 1, outer, outer, column.matrix());
+            U_column_vectors.SetSubMatrix(outer, nrows - 1, outer, outer, column.matrix());
             Matrix T1 = Temp.SubMatrix(outer, nrows - 1, outer, ncols - 1);
             T1.Row_householder(column);
             Temp.SetSubMatrix(outer, nrows - 1, outer, ncols - 1, T1);
@@ -676,7 +676,7 @@ public class Matrix
         for (int outer = nouter - 1; outer >= 0; outer--)
         {
             Matrix tempU = U1.SubMatrix(outer, nrows - 1, outer, ncols - 1);
-            Vector W = V_column_vectors.GetColumnVector(outer).SubVector(outer, nrows - 1);
+            Vector W = U_column_vectors.GetColumnVector(outer).SubVector(outer, nrows - 1);
             tempU.Row_householder(W);
             U1.SetSubMatrix(outer, nrows - 1, outer, ncols - 1, tempU);
         }
@@ -744,7 +744,7 @@ public class Matrix
         }
 
 // We create two new matrices to store the housholder vectors for U stored in columns and V stored in rows.
-        Matrix V_column_vectors = new Matrix(nrows, ncols);
+        Matrix U_column_vectors = new Matrix(nrows, ncols);
         Matrix V_row_vectors = new Matrix(nrows, ncols);
 
         for (int outer = 0; outer < nouter; outer++)
@@ -752,7 +752,7 @@ public class Matrix
             // Only the part of the column at or below the diagonal is reflected, so the entries
             // above it stay unchanged.
             Vector column = this.GetColumnVector(outer).SubVector(outer, nrows - 1).Housholder_vector();
-            V_column_vectors.SetSubMatrix(outer, nrows - 1, outer, outer, column.matrix());
+            U_column_vectors.SetSubMatrix(outer, nrows - 1, outer, outer, column.matrix());
             // The block starts at column 'outer', because the columns to its left are already zero
             // below the diagonal.
             Matrix T1 = this.SubMatrix(outer, nrows - 1, outer, ncols - 1);
@@ -796,10 +796,10 @@ public class Matrix
         // which the earlier reflectors do not touch.
         for (int outer = nouter - 1; outer >= 0; outer--)
         {
-            Matrix upper_matrix_block = U1.SubMatrix(outer, nrows - 1, outer, nrows - 1);
-            Vector W = V_column_vectors.GetColumnVector(outer).SubVector(outer, nrows - 1);
-            upper_matrix_block.Row_householder(W);
-            U1.SetSubMatrix(outer, nrows - 1, outer, nrows - 1, upper_matrix_block);
+            Matrix tempU = U1.SubMatrix(outer, nrows - 1, outer, nrows - 1);
+            Vector W = U_column_vectors.GetColumnVector(outer).SubVector(outer, nrows - 1);
+            tempU.Row_householder(W);
+            U1.SetSubMatrix(outer, nrows - 1, outer, nrows - 1, tempU);
         }
         U.assign(U1);
 
@@ -812,17 +812,17 @@ public class Matrix
         {
             if ((outer == (nrows - 1)) && (nrows < ncols))
             {
-                Matrix upper_matrix_block = V1.SubMatrix(nrows - 1, ncols - 1, nrows, ncols - 1);
+                Matrix tempV = V1.SubMatrix(nrows - 1, ncols - 1, nrows, ncols - 1);
                 Vector Q = V_row_vectors.GetRowVector(nrows - 1).SubVector(nrows, ncols - 1);
-                upper_matrix_block.Column_householder(Q);
-                V1.SetSubMatrix(nrows - 1, ncols - 1, nrows, ncols - 1, upper_matrix_block);
+                tempV.Column_householder(Q);
+                V1.SetSubMatrix(nrows - 1, ncols - 1, nrows, ncols - 1, tempV);
             }
             else
             {
-                Matrix upper_matrix_block = V1.SubMatrix(outer + 1, ncols - 1, outer + 1, ncols - 1);
+                Matrix tempV = V1.SubMatrix(outer + 1, ncols - 1, outer + 1, ncols - 1);
                 Vector Q = V_row_vectors.GetRowVector(outer).SubVector(outer + 1, ncols - 1);
-                upper_matrix_block.Column_householder(Q);
-                V1.SetSubMatrix(outer + 1, ncols - 1, outer + 1, ncols - 1, upper_matrix_block);
+                tempV.Column_householder(Q);
+                V1.SetSubMatrix(outer + 1, ncols - 1, outer + 1, ncols - 1, tempV);
             }
         }
         // V receives the transpose of the accumulated product.
@@ -832,7 +832,7 @@ public class Matrix
     /// <summary>[Private method]Uses the Golub-Kahan method to reduce an m by n real matrix to the 
     /// bidiagonal form A=Ub(sigma)VT. This algorithm takes the lower bidiagonal matrix B produced 
     /// by the method Bidiagonalisation and reduces it to the  diagonal form.
-    /// It uses a Givens transformation method Calcultae_Givens_parameters, Givens_post_multiplication
+    /// It uses a Givens transformation method Calculate_Givens_parameters, Givens_post_multiplication
     /// and Givens_pre_multiplication which are implemented below for efficiency. However, these algorithms
     /// could be implemented as methods of Matrix.</summary>
     private void Golub_Kahan_SVD_step(Matrix U, Matrix V)
