@@ -837,14 +837,14 @@ public class Matrix
     /// could be implemented as methods of Matrix.</summary>
     private void Golub_Kahan_SVD_step(Matrix U, Matrix V)
     {
-        double b, a;
+        double a, b;
         double c = 1.0;
         double s = 0.0;
 
         // The first rotation is chosen from the (0,0) and (0,1) entries, which targets the
         // superdiagonal of the top row.
-        b = this[0, 0];
-        a = this[0, 1];
+        a = this[0, 0];
+        b = this[0, 1];
 
 // Carries out the step for in the SVD to reduce the bidiagonal B to diagonal sigma using a
 // succesic application fo Givens Pre and Post multiplications. To keep track of U and V
@@ -858,12 +858,12 @@ public class Matrix
         // subdiagonal entry, and a left rotation on the same rows then removes it.
         for (int index = 0; index < this.ncols - 1; index++)
         {
-            this.Calculate_Givens_parameters(b, a, ref c, ref s);
+            this.Calculate_Givens_parameters(a, b, ref c, ref s);
             this.Givens_post_multiplication(index, index + 1, c, s);
             V1.Givens_post_multiplication(index, index + 1, c, s);
-            b = this[index, index];
-            a = this[index + 1, index];
-            this.Calculate_Givens_parameters(b, a, ref c, ref s);
+            a = this[index, index];
+            b = this[index + 1, index];
+            this.Calculate_Givens_parameters(a, b, ref c, ref s);
             this.Givens_pre_multiplication(index, index + 1, c, s);
             U1.Givens_pre_multiplication(index, index + 1, c, s);
 
@@ -871,8 +871,8 @@ public class Matrix
             // which exist only before the last pair of columns.
             if (index < this.ncols - 2)
             {
-                b = this[index, index + 1];
-                a = this[index, index + 2];
+                a = this[index, index + 1];
+                b = this[index, index + 2];
             }
         }
 
